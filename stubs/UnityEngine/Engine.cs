@@ -41,7 +41,7 @@ namespace UnityEngine {
 
   // Seeded alike on every start, so that a session can be played again as it went.
   public static class Random {
-    static System.Random generator = new System.Random(1);
+    static System.Random generator = new System.Random(5);
     public static float Range(float min, float max) => min + (max - min) * (float)generator.NextDouble();
   }
 
