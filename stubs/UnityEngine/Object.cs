@@ -16,19 +16,15 @@ namespace UnityEngine {
       return (T)(Object)copy;
     }
 
+    // The scripts destroy only GameObjects: the object goes with its children and components.
     public static void Destroy(Object o) {
-      if (o is GameObject g) {
-        foreach (Transform child in g.transform.children.ToArray()) Destroy(child.gameObject);
-        g.destroyed = true;
-        g.components.ForEach(c => c.destroyed = true);
-        g.Wake();
-        g.transform.SetParent(null);
-        GameObject.all.Remove(g);
-      } else if (o is Component c) {
-        c.destroyed = true;
-        (c as MonoBehaviour)?.Refresh();
-        c.gameObject.components.Remove(c);
-      }
+      GameObject g = (GameObject)o;
+      foreach (Transform child in g.transform.children.ToArray()) Destroy(child.gameObject);
+      g.destroyed = true;
+      g.components.ForEach(c => c.destroyed = true);
+      g.Wake();
+      g.transform.SetParent(null);
+      GameObject.all.Remove(g);
     }
 
     public static T[] FindObjectsOfType<T>() where T : Component =>
@@ -122,7 +118,7 @@ namespace UnityEngine {
 
     internal void Refresh() {
       if (GameObject.loading) return;
-      bool on = gameObject.activeInHierarchy && !destroyed;
+      bool on = gameObject.activeInHierarchy;
       if (on && !awake) {
         awake = true;
         Send("Awake");
